@@ -1,0 +1,9 @@
+namespace CYTADOR.ZALTAZO.DependencyInjection.Prism.Ioc
+{
+    public class Resource : _Microsoft.Android.Resource.Designer.Resource
+    {
+        public Resource()
+        {
+        }
+    }
+}

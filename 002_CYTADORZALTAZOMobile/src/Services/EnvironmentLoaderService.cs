@@ -1,0 +1,32 @@
+using Microsoft.Extensions.Logging;
+
+namespace CYTADOR.ZALTAZO.Mobile.Services;
+
+public class EnvironmentLoaderService
+{
+    readonly ILogger<EnvironmentLoaderService> _logger;
+
+    public EnvironmentLoaderService(ILogger<EnvironmentLoaderService> _logger)
+    {
+        this._logger = _logger;
+    }
+
+    public void LoadEnvironmentVariables(string path = null, string file = null)
+    {
+        try 
+        {
+            // Defaults to ".env" in the app base directory; a missing file is skipped silently.
+            var _file = Path.Combine(path ?? AppDomain.CurrentDomain.BaseDirectory, file ?? ".env");
+            if (File.Exists(_file))
+            {
+                DotNetEnv.Env.Load(_file);
+            }
+        }
+        catch(Exception e)
+        {
+            // Failures are only logged so startup continues without the variables.
+            _logger.LogError(e,"Error loading .env file");
+        }
+        
+    }
+}

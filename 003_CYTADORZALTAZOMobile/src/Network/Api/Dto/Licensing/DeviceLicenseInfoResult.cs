@@ -1,0 +1,28 @@
+namespace CYTADOR.ZALTAZO.Mobile.Network.Api.Dto.Licensing;
+
+/// <summary>
+/// Wire shape of the license info; it maps field for field to DeviceLicenseInfo.
+/// </summary>
+public class DeviceLicenseInfoResult
+{
+    public int Id { get; set; }
+    public bool IsTrial { get; set; }
+    public int? TrialDays { get; set; }
+    public bool IsActivated { get; set; }
+    public bool IsActive { get; set; }
+    public string? CustomerName { get; set; }
+    public string? DeviceName { get; set; }
+    /// <summary>
+    /// Null when the server omits it.
+    /// </summary>
+    public string? RelatedUUID { get; set; }
+    public string? LicenseCode { get; set; }
+    public string? UserId { get; set; }
+    public string? UserEmail { get; set; }
+    public DateTime? ActivatedAtUtc { get; set; }
+    public DateTime? ValidToUtc { get; set; }
+    public DateTime? ValidFromUtc { get; set; }
+    public short? OfflineWarningStartDays { get; set; }
+    public short? OfflineWarningEndDays { get; set; }
+
+}
