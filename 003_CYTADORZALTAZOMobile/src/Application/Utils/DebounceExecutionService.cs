@@ -15,7 +15,7 @@ public class DebounceExecutionService : ITransientDependency
     /// timeout completes normally. Every earlier caller gets a DebounceExecutionException and
     /// should treat it as "superseded", not as a failure.
     /// </summary>
-    public async Task DebounceAsync(int timout)
+    public async Task DebounceAsync(int timout = DEBOUNCE_TIME)
     {
         try
         {

@@ -3,7 +3,7 @@ using System;
 namespace CYTADOR.ZALTAZO.Mobile.FaultCodes.DataAccessors.Exceptions
 {
     /// <summary>
-    /// Meant to signal a fault-code source that cannot be found.
+    /// Thrown when the fault-code source folder does not exist.
     /// </summary>
     public class FaultCodesSourceNotFoundException : Exception
     {

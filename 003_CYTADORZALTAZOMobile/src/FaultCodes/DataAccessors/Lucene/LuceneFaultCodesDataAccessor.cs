@@ -1,5 +1,6 @@
 using CYTADOR.ZALTAZO.DependencyInjection;
 using CYTADOR.ZALTAZO.Mobile.DataMapper;
+using CYTADOR.ZALTAZO.Mobile.FaultCodes.DataAccessors.Exceptions;
 using IndexingModule.Searching;
 using System;
 using System.Collections.Generic;
@@ -65,6 +66,11 @@ namespace CYTADOR.ZALTAZO.Mobile.FaultCodes.DataAccessors.Lucene
 
         public IEnumerable<FaultCode> PerFieldWildcardGet(string sourcePath, ILookup<string, string> fieldPatterns)
         {
+            if (!System.IO.Directory.Exists(sourcePath))
+            {
+                throw new FaultCodesSourceNotFoundException(sourcePath);
+            }
+
             List<(string, string)> fieldValuePairs = new List<(string, string)>();
 
             foreach (var p in fieldPatterns)
