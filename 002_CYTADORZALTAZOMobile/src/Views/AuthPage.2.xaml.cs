@@ -57,8 +57,8 @@ public partial class AuthPage : ContentPage
         });
         Resources.Add("Btns", buttonStyle);
 
-        Resources.Add("ScanningQrCodeControlTemplate", new ControlTemplate(CreateScanningQrCodeTemplateContent));
-        Resources.Add("DefaultControlTemplate", new ControlTemplate(CreateDefaultTemplateContent));
+        Resources.Add("ScanningQrCodeControlTemplate", CreateScannerTemplate());
+        Resources.Add("DefaultControlTemplate", CreateLicenseFormTemplate());
 
         var contentView = new ContentView();
 
@@ -99,7 +99,7 @@ public partial class AuthPage : ContentPage
         {
             return value;
         }
-        if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
+        if (Microsoft.Maui.Controls.Application.Current != null && Microsoft.Maui.Controls.Application.Current.Resources.TryGetValue(key, out value))
         {
             return value;
         }

@@ -37,12 +37,12 @@ public partial class AuthPage : ContentPage
                 HeightRequest = 100.0
             };
             cancelButton.SetValue(Button.TextProperty, ((IMarkupExtension)new LangMarkupExtension { Key = "Cancel" }).ProvideValue(null));
-            cancelButton.SetValue(Button.TextColorProperty, Application.Current.Resources["White"]);
+            cancelButton.SetValue(Button.TextColorProperty, Microsoft.Maui.Controls.Application.Current.Resources["White"]);
             cancelButton.FontAttributes = FontAttributes.Bold;
             cancelButton.VerticalOptions = LayoutOptions.End;
             cancelButton.HorizontalOptions = LayoutOptions.Fill;
             // Cast throws if the resource is missing or not a double.
-            cancelButton.FontSize = (double)Application.Current.Resources["PhoneLargeFontSize"];
+            cancelButton.FontSize = (double)Microsoft.Maui.Controls.Application.Current.Resources["PhoneLargeFontSize"];
             cancelButton.SetBinding(Button.CommandProperty, new Binding("CancelScanningCommand"));
             containerGrid.Children.Add(cancelButton);
 

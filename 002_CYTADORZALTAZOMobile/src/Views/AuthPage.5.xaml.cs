@@ -13,19 +13,11 @@ namespace CYTADOR.ZALTAZO.Mobile.Views;
 public partial class AuthPage : ContentPage
 {
     // ReSharper disable once SuggestBaseTypeForParameterInConstructor
-    public AuthPage(AuthPageViewModel viewModel)
+    public AuthPage(AuthPageViewModel viewModel) : this()
     {
-        InitializeComponent();
         BindingContext = viewModel;
     }
 
-
-    void Entry_TextChanged(object sender, TextChangedEventArgs e)
-    {
-        // The sender is cast with "as", so this handler must only be attached to Entry controls;
-        // any other sender reaches Convert as null.
-        UpperCaseConverter.Convert(sender as Entry, e.NewTextValue);
-    }
 
     private ControlTemplate CreateLicenseFormTemplate()
     {
@@ -160,18 +152,6 @@ public partial class AuthPage : ContentPage
         // ProvideValue is called with a null service provider, so the extension must resolve its
         // key without one.
         return ((IMarkupExtension)new LangMarkupExtension { Key = key }).ProvideValue(null);
-    }
-
-    private object FindStaticResource(string key)
-    {
-        if (Resources.TryGetValue(key, out var value))
-        {
-            return value;
-        }
-
-        // Page resources are checked first and application resources second; a missing key yields
-        // null, so the style or colour is left unset rather than raising an error.
-        return Application.Current?.Resources.TryGetValue(key, out value) == true ? value : null;
     }
 }
 

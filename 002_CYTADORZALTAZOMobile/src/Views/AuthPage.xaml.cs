@@ -1,6 +1,5 @@
 using CYTADOR.ZALTAZO.Mobile.Services.DeviceInfo;
 using CYTADOR.ZALTAZO.Mobile.Utils;
-using Android.Content;
 using System.Linq;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
@@ -8,7 +7,6 @@ using Microsoft.Maui.Devices;
 
 namespace CYTADOR.ZALTAZO.Mobile.Views;
 
-[XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class AuthPage : ContentPage
 {
     private readonly IKeyboardHelper _keyboardHelper;
@@ -54,6 +52,10 @@ public partial class AuthPage : ContentPage
                 // Assigning Text raises TextChanged again; the second pass finds the text already
                 // filtered, so the inequality check stops the recursion.
                 entry.Text = newText;
+            }
+            else
+            {
+                UpperCaseConverter.Convert(entry, newText);
             }
         }
     }

@@ -179,6 +179,34 @@ public partial class SearchPage : ContentPage
         Content = rootGrid;
     }
 
+    private object LoadFaultCodeTemplate()
+    {
+        var itemGrid = new Grid { ColumnSpacing = 0, RowSpacing = 0, Padding = new Thickness(15, 0, 0, 0) };
+        var tapGestureRecognizer = new TapGestureRecognizer();
+        tapGestureRecognizer.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.ItemSelectedCommand", source: FoundFaultCodesCollection));
+        tapGestureRecognizer.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
+        itemGrid.GestureRecognizers.Add(tapGestureRecognizer);
+
+        var messageLabel = new Label
+        {
+            HorizontalOptions = LayoutOptions.Fill,
+            VerticalOptions = LayoutOptions.Fill,
+            Padding = new Thickness(5, 10),
+            LineBreakMode = LineBreakMode.WordWrap,
+            MinimumHeightRequest = 60
+        };
+        messageLabel.SetBinding(Label.FormattedTextProperty, new Binding("Message", BindingMode.OneWay, (IValueConverter)Resource("FaultCodeMessageToFormattedStringConverter")));
+        messageLabel.SetBinding(VisualElement.BackgroundColorProperty, new Binding("Message", BindingMode.OneWay, (IValueConverter)Resource("FaultCodeMessageToBackGroundHexConverter")));
+        messageLabel.FontSize = OnIdiom(Resource("MediumFontSize"), Resource("PhoneMediumFontSize"));
+        itemGrid.Children.Add(messageLabel);
+
+        var topBorder = new Border { VerticalOptions = LayoutOptions.Start, HeightRequest = 2 };
+        ApplyValue(topBorder, VisualElement.BackgroundColorProperty, Resource("Primary"));
+        itemGrid.Children.Add(topBorder);
+
+        return itemGrid;
+    }
+
     private object Resource(string key)
     {
         // Page resources are checked first, then application resources. A missing key throws, so a
@@ -186,7 +214,7 @@ public partial class SearchPage : ContentPage
         if (Resources.TryGetValue(key, out var value))
             return value;
 
-        if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
+        if (Microsoft.Maui.Controls.Application.Current != null && Microsoft.Maui.Controls.Application.Current.Resources.TryGetValue(key, out value))
             return value;
 
         throw new KeyNotFoundException($"StaticResource not found for key {key}");

@@ -1,5 +1,4 @@
 using CYTADOR.ZALTAZO.Mobile.UI.Controls.Popupable.Banner;
-using CYTADOR.ZALTAZO.Mobile.UI.Controls.Popupable.Banner.Pages;
 using Mopups.Interfaces;
 using Mopups.Pages;
 using Mopups.Services;

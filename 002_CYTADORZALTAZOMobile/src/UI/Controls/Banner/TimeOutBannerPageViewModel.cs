@@ -1,6 +1,5 @@
 using System.Threading;
 using CYTADOR.ZALTAZO.Mobile.UI.Controls.Popupable.Banner;
-using CYTADOR.ZALTAZO.Mobile.UI.Controls.Popupable.Banner.Pages;
 
 namespace CYTADOR.ZALTAZO.Mobile.UI.Controls.Banner;
 
