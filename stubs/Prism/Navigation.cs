@@ -77,6 +77,8 @@ namespace Prism.Navigation
             try
             {
                 var registration = _registrations.Last(r => r.Name == name);
+                // Pages look up the application's resources, so the application exists first.
+                var current = CurrentPage();
                 var page = (Page)_container.Resolve(registration.View);
                 if (page.BindingContext == null && registration.ViewModel != null)
                 {
@@ -86,7 +88,6 @@ namespace Prism.Navigation
                 page.Appearing += (_, _) => (page.BindingContext as IPageLifecycleAware)?.OnAppearing();
                 page.Disappearing += (_, _) => (page.BindingContext as IPageLifecycleAware)?.OnDisappearing();
 
-                var current = CurrentPage();
                 if (current == null)
                 {
                     SetRootPage(page);

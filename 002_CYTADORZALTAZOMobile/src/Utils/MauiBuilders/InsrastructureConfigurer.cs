@@ -61,7 +61,7 @@ public static class InsrastructureConfigurer
             // Documentation calls get five minutes, longer than the two minutes allowed for
             // licence calls.
             client.Timeout = TimeSpan.FromMinutes(5);
-            client.BaseAddress = new Uri("https://docs-server.example/");
+            client.BaseAddress = new Uri(Environment.GetEnvironmentVariable("ZALTAZO_API_URL") ?? "https://docs-server.example/");
             client.DefaultRequestHeaders.Add("clientinfo-platform", "ZALTAZO_APPLICATION");
             // The build date is sent as UTC so the server sees the same value whatever the device
             // time zone.
@@ -77,7 +77,7 @@ public static class InsrastructureConfigurer
         services.AddHttpClient(name, (sp, client) => {
             
             client.Timeout = TimeSpan.FromMinutes(2);
-            client.BaseAddress = new Uri("https://license-server.example/api/");
+            client.BaseAddress = new Uri(Environment.GetEnvironmentVariable("ZALTAZO_LICENSE_API_URL") ?? "https://license-server.example/api/");
             client.DefaultRequestHeaders.Add("clientinfo-platform", "ZALTAZO_APPLICATION");
             // Tenant header only on the licence client; the documentation server does not receive
             // it.
