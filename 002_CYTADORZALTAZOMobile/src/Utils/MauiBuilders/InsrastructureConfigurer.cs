@@ -65,7 +65,7 @@ public static class InsrastructureConfigurer
             client.DefaultRequestHeaders.Add("clientinfo-platform", "ZALTAZO_APPLICATION");
             // The build date is sent as UTC so the server sees the same value whatever the device
             // time zone.
-            client.DefaultRequestHeaders.Add("clientinfo-buildDateUTC", AppVersionHelper.ReleaseDate.ToUniversalTime().ToString());
+            client.DefaultRequestHeaders.Add("clientinfo-buildDateUTC", AppVersionHelper.ReleaseDate.ToUniversalTime().ToString(System.Globalization.CultureInfo.InvariantCulture));
             client.DefaultRequestHeaders.Add("User-Agent", "ZALTAZO_APPLICATION");
         });
 
@@ -82,7 +82,7 @@ public static class InsrastructureConfigurer
             // Tenant header only on the licence client; the documentation server does not receive
             // it.
             client.DefaultRequestHeaders.Add("Abp.TenantId", 8.ToString());
-            client.DefaultRequestHeaders.Add("clientinfo-buildDateUTC", AppVersionHelper.ReleaseDate.ToUniversalTime().ToString());
+            client.DefaultRequestHeaders.Add("clientinfo-buildDateUTC", AppVersionHelper.ReleaseDate.ToUniversalTime().ToString(System.Globalization.CultureInfo.InvariantCulture));
             client.DefaultRequestHeaders.Add("User-Agent", "ZALTAZO_APPLICATION");
         });
 
