@@ -34,10 +34,10 @@ public sealed class VirtualDevice : IPlatformApplication, IDisposable
     /// <summary>The page on top: the last modal page, or the window's page.</summary>
     public Page CurrentPage => Window.Page!.Navigation.ModalStack.LastOrDefault() ?? Window.Page!;
 
-    public static async Task<VirtualDevice> StartAsync(string dataFolder)
+    public static async Task<VirtualDevice> StartAsync(string dataFolder, HostConnectivity? connectivity = null)
     {
         DataFolder = Directory.CreateDirectory(dataFolder).FullName;
-        var device = new VirtualDevice(new UiThread(), new HostConnectivity());
+        var device = new VirtualDevice(new UiThread(), connectivity ?? new HostConnectivity());
         await device.UiThread.InvokeAsync(() =>
         {
             Essentials.Install(DataFolder, device.UiThread, device.Connectivity);

@@ -121,7 +121,7 @@ namespace Prism.Navigation
             }
         }
 
-        Application Application => Application.Current ?? (Application)_container.Resolve<IApplication>();
+        Application Application => (Application)_container.Resolve<IApplication>();
 
         Page? RootPage => Application.Windows.FirstOrDefault()?.Page ?? Application.MainPage;
 
