@@ -33,7 +33,7 @@ public class HostKeyboardHelper : IKeyboardHelper, ISingletonDependency
 
 public class HostDeviceOrientationService : IDeviceOrientationService, ISingletonDependency
 {
-    public DisplayOrientation Orientation { get; private set; } = DisplayOrientation.Portrait;
+    DisplayOrientation _orientation = DisplayOrientation.Portrait;
 
-    public void SetDeviceOrientation(DisplayOrientation displayOrientation) => Orientation = displayOrientation;
+    public void SetDeviceOrientation(DisplayOrientation displayOrientation) => _orientation = displayOrientation;
 }

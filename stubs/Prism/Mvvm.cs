@@ -16,11 +16,9 @@ namespace Prism.Mvvm
                 return false;
             }
             storage = value;
-            RaisePropertyChanged(propertyName);
+            OnPropertyChanged(new PropertyChangedEventArgs(propertyName));
             return true;
         }
-
-        protected void RaisePropertyChanged([CallerMemberName] string? propertyName = null) => OnPropertyChanged(new PropertyChangedEventArgs(propertyName));
 
         protected virtual void OnPropertyChanged(PropertyChangedEventArgs args) => PropertyChanged?.Invoke(this, args);
     }
@@ -31,21 +29,14 @@ namespace Prism.Commands
     public class DelegateCommand<T> : ICommand
     {
         readonly Action<T> _execute;
-        readonly Func<T, bool> _canExecute;
 
-        public DelegateCommand(Action<T> execute, Func<T, bool>? canExecute = null)
-        {
-            _execute = execute;
-            _canExecute = canExecute ?? (_ => true);
-        }
+        public DelegateCommand(Action<T> execute) => _execute = execute;
 
-        public event EventHandler? CanExecuteChanged;
+        public event EventHandler? CanExecuteChanged { add { } remove { } }
 
-        public bool CanExecute(object? parameter) => _canExecute((T)parameter!);
+        public bool CanExecute(object? parameter) => true;
 
         public void Execute(object? parameter) => _execute((T)parameter!);
-
-        public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
     }
 }
 
