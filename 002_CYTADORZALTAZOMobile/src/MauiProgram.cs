@@ -3,7 +3,9 @@ using CYTADOR.ZALTAZO.Mobile.Utils;
 using CYTADOR.ZALTAZO.Mobile.Utils.Logging;
 using CYTADOR.ZALTAZO.Mobile.Utils.MauiBuilders;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
 using Mopups.Hosting;
+using NLog.Extensions.Logging;
 using ZXing.Net.Maui;
 
 namespace CYTADOR.ZALTAZO.Mobile;
@@ -28,8 +30,8 @@ public static class MauiProgram
         builder.Services.AddMemoryCache();
         builder.Services.ConfigureHttpClients();
 
-        var app = builder.Build();
-        ActivatorUtilities.CreateInstance<EnvironmentLoaderService>(app.Services).LoadEnvironmentVariables();
-        return app;
+        // Build() already starts Prism's first navigation, whose services create the HTTP clients.
+        new EnvironmentLoaderService(new NLogLoggerFactory().CreateLogger<EnvironmentLoaderService>()).LoadEnvironmentVariables();
+        return builder.Build();
     }
 }

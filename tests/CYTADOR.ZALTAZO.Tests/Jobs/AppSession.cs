@@ -11,13 +11,14 @@ using Mopups.Pages;
 namespace CYTADOR.ZALTAZO.Tests.Jobs;
 
 /// <summary>
-/// The FaultCodeServer in-process on a free loopback port, the settings pointing at it, and the app
-/// started on the device stand-in with its own data folder.
+/// The FaultCodeServer in-process on a free loopback port, the .env in the app's base folder pointing
+/// at it, and the app started on the device stand-in with its own data folder.
 /// </summary>
 sealed class AppSession : IAsyncDisposable
 {
     readonly string _folder = Path.Combine(Path.GetTempPath(), "zaltazo-device-" + Guid.NewGuid().ToString("N"));
     WebApplication _server = null!;
+    static readonly string EnvFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ".env");
 
     public VirtualDevice Device { get; private set; } = null!;
 
@@ -40,8 +41,7 @@ sealed class AppSession : IAsyncDisposable
         var session = new AppSession();
         session._server = await FaultCodeServerApp.StartAsync("--Credentials:Username", "<SYNC_USERNAME>", "--Credentials:Password", serverPassword);
         var url = session._server.Urls.First();
-        Environment.SetEnvironmentVariable("ZALTAZO_API_URL", url + "/");
-        Environment.SetEnvironmentVariable("ZALTAZO_LICENSE_API_URL", url + "/api/");
+        File.WriteAllText(EnvFile, $"ZALTAZO_API_URL={url}/\nZALTAZO_LICENSE_API_URL={url}/api/\n");
 
         var connectivity = new HostConnectivity { NetworkAccess = online ? NetworkAccess.Internet : NetworkAccess.None };
         if (deviceSetup != null)
@@ -88,5 +88,8 @@ sealed class AppSession : IAsyncDisposable
         Device.Dispose();
         await _server.DisposeAsync();
         Directory.Delete(_folder, true);
+        File.Delete(EnvFile);
+        Environment.SetEnvironmentVariable("ZALTAZO_API_URL", null);
+        Environment.SetEnvironmentVariable("ZALTAZO_LICENSE_API_URL", null);
     }
 }

@@ -14,6 +14,8 @@ namespace CYTADOR.ZALTAZO.Tests.Jobs;
 public class JobTests
 {
     const string Refusal = "Please contact device manager";
+    /// <summary>The start-up validation's banner when the licence server answers with an error.</summary>
+    const string ServerErrorBanner = "The system will synchronise with data received";
 
     static Task Answer(AppSession session, PopupPage dialog, bool agree)
     {
@@ -24,7 +26,7 @@ public class JobTests
     /// <summary>From the start of a licensed device to the search page with the data synchronised.</summary>
     static async Task<SearchPageViewModel> SynchronisedSearch(AppSession session)
     {
-        await session.TapOutside(await session.UntilPopup(Refusal));
+        await session.TapOutside(await session.UntilPopup(ServerErrorBanner));
         var search = await session.UntilPage<SearchPage>();
         return (SearchPageViewModel)search.BindingContext;
     }
@@ -117,8 +119,8 @@ public class JobTests
     public async Task Search_on_a_device_never_synced_says_so()
     {
         await using var session = await AppSession.StartAsync(storage => AppSession.Licensed(storage), serverPassword: "another password");
-        await session.TapOutside(await session.UntilPopup(Refusal));
-        await session.TapOutside(await session.UntilPopup("The system will synchronise with data received"));
+        await session.TapOutside(await session.UntilPopup(ServerErrorBanner));
+        await session.TapOutside(await session.UntilPopup(ServerErrorBanner));
         var search = (SearchPageViewModel)(await session.UntilPage<SearchPage>()).BindingContext;
 
         await session.Tap(search.DoSearchCommand, "eng oil");
