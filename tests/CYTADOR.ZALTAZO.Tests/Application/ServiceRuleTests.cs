@@ -1,5 +1,6 @@
 using System.IO.Compression;
 using System.Net;
+using CYTADOR.ZALTAZO.DependencyInjection;
 using CYTADOR.ZALTAZO.Mobile.Application.Cache;
 using CYTADOR.ZALTAZO.Mobile.Helpers;
 using CYTADOR.ZALTAZO.Mobile.Network;
@@ -26,6 +27,16 @@ public class ServiceRuleTests
         Assert.Equal("v", await cache.GetOrCreateAsync("full", () => Create("v"), TimeSpan.FromMinutes(1)));
         Assert.Equal("v", await cache.GetOrCreateAsync("full", () => Create("other"), TimeSpan.FromMinutes(1)));
         Assert.Equal(3, calls);
+    }
+
+    interface IMarkedService { }
+    class MarkedService : MarkedServiceBase { }
+    abstract class MarkedServiceBase : IMarkedService, ISingletonDependency { }
+
+    [Fact]
+    public void Registration_by_marker_skips_abstract_base_classes()
+    {
+        Assert.IsType<MarkedService>(ApplicationServices.Create().Resolve<IMarkedService>());
     }
 
     static (IApiClient, List<HttpRequestMessage>) ApiClientOver(Func<HttpRequestMessage, HttpResponseMessage> reply)

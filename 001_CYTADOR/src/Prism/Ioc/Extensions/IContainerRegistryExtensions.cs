@@ -83,9 +83,12 @@ namespace Prism.Ioc.Extensions
                 var types = Enumerable.Empty<Type>();
                 try
                 {
-                    // If GetTypes throws, the whole assembly is skipped and none of its types are
-                    // registered.
+                    // If a type fails to load, the types that loaded are still registered.
                     types = assembly.GetTypes();
+                }
+                catch (ReflectionTypeLoadException e)
+                {
+                    types = e.Types.Where(t => t != null)!;
                 }
                 catch { }
 
@@ -94,11 +97,12 @@ namespace Prism.Ioc.Extensions
                     var implResult = false;
                     try
                     {
-                        // The marker interface itself and any derived interfaces are excluded,
-                        // because they cannot be constructed.
+                        // The marker interface itself, any derived interfaces and abstract
+                        // classes are excluded, because they cannot be constructed.
                         implResult = interfaceType.IsAssignableFrom(type)
                             && type != interfaceType
-                            && !type.IsInterface;
+                            && !type.IsInterface
+                            && !type.IsAbstract;
                     }
                     catch { }
                     if (implResult)
