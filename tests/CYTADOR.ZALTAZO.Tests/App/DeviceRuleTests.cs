@@ -41,6 +41,9 @@ public class DeviceRuleTests : IDisposable
         Assert.Contains("font-size: 16px", html);
         Assert.DoesNotContain("12pt", html);
         Assert.Contains("font-family: sans-serif", html);
+
+        var fractional = ScreenRuleTests.InCommaCulture(() => ((HtmlWebViewSource)converter.Convert("<p style=\"font-size: 12.3pt\">Reset</p>", typeof(object), null, null)!).Html);
+        Assert.Contains("font-size: 16.4px", fractional);
     }
 
     public void Dispose()

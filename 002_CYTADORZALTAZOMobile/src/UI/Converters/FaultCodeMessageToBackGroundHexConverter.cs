@@ -35,8 +35,16 @@ public class FaultCodeMessageToBackGroundHexConverter : IValueConverter
             // Wrap the content in a root element to ensure valid XML/XHTML structure
             string xhtml = "<root>" + img + "</root>";
 
-            // Parse the wrapped string with XDocument (now valid XML)
-            XDocument doc = XDocument.Parse(xhtml);
+            // Parse the wrapped string with XDocument; HTML that is not valid XML keeps the default
+            XDocument doc;
+            try
+            {
+                doc = XDocument.Parse(xhtml);
+            }
+            catch (System.Xml.XmlException)
+            {
+                return Microsoft.Maui.Graphics.Color.FromArgb(backgroundHex);
+            }
 
             // Get the style value from the first div element
             string styleValue = doc.Root.Element("div")?.Attribute("style")?.Value;

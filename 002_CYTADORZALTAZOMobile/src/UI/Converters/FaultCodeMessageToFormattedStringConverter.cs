@@ -30,9 +30,17 @@ namespace CYTADOR.ZALTAZO.Mobile.UI.Converters
 
                     var formattedString = new FormattedString();
                     // XDocument needs well-formed XML with one root, so the fragment is wrapped;
-                    // entities other than the two replaced above and unclosed tags make Parse
-                    // throw.
-                    var doc = XDocument.Parse($"<root>{output}</root>");
+                    // with entities other than the two replaced above or unclosed tags there is
+                    // nothing to show.
+                    XDocument doc;
+                    try
+                    {
+                        doc = XDocument.Parse($"<root>{output}</root>");
+                    }
+                    catch (System.Xml.XmlException)
+                    {
+                        return null;
+                    }
                     var rootNode = doc.Root.Element("div");
                     // Only direct span children of the first div, or of the wrapper when there is
                     // no div, are read; nested spans and text outside spans are dropped.
@@ -42,7 +50,7 @@ namespace CYTADOR.ZALTAZO.Mobile.UI.Converters
                         var text = node.Value.Trim().Replace("{new-line}", Environment.NewLine);
                         var style = node.Attribute("style")?.Value;
 
-                        var rgxForegroundColor = Regex.Match(style ?? "", @"color:\s*#(?<hex>[0-9a-fA-F]{6})");
+                        var rgxForegroundColor = Regex.Match(style ?? "", @"(?<!-)color:\s*#(?<hex>[0-9a-fA-F]{6})");
                         // Only six-digit hex colors match; three-digit or named colors fall back
                         // to the default grey.
                         string fontColor = rgxForegroundColor.Success ? "#" + rgxForegroundColor.Groups["hex"].Value : _DEFAULT_FONT_COLOR;
@@ -63,10 +71,8 @@ namespace CYTADOR.ZALTAZO.Mobile.UI.Converters
                         var fontSizeMatch = Regex.Match(style ?? "", @"font-size:\s*(?<size>[0-9.]+)\s*(?<unit>px|pt|em|rem|%)*");
                         var fontSize = fontSizeMatch.Success ? fontSizeMatch.Groups["size"].Value : _DEFAULT_FONT_SIZE.ToString();
                         var unit = fontSizeMatch.Groups["unit"].Value;
-                        // double.TryParse uses the current culture, so where the decimal separator
-                        // is a comma a size such as "10.5" parses as 105 or fails and falls back
-                        // to 15.
-                        double size = double.TryParse(fontSize, out double fs) ? fs : _DEFAULT_FONT_SIZE;
+                        // CSS sizes take a decimal point whatever the device's culture.
+                        double size = double.TryParse(fontSize, NumberStyles.Float, CultureInfo.InvariantCulture, out double fs) ? fs : _DEFAULT_FONT_SIZE;
 
                         // Points to pixels at 96/72: 12pt becomes 16.
                         if (unit == "pt") size *= 1.3333333333333333;
@@ -76,7 +82,7 @@ namespace CYTADOR.ZALTAZO.Mobile.UI.Converters
                             var parentStyle = parentNode?.Attribute("style")?.Value;
                             var parentFontSizeMatch = Regex.Match(parentStyle ?? "", @"font-size:\s*(?<size>[0-9.]+)\s*(?<unit>px|pt|em|rem|%)*");
                             var parentFontSize = parentFontSizeMatch.Success ? parentFontSizeMatch.Groups["size"].Value : _DEFAULT_FONT_SIZE.ToString();
-                            double parentSize = double.TryParse(parentFontSize, out double pfs) ? pfs : _DEFAULT_FONT_SIZE;
+                            double parentSize = double.TryParse(parentFontSize, NumberStyles.Float, CultureInfo.InvariantCulture, out double pfs) ? pfs : _DEFAULT_FONT_SIZE;
 
                             // The parent size is taken as a bare number with its unit ignored, so
                             // 1.2em inside a 20px parent gives 24.

@@ -23,8 +23,8 @@ namespace CYTADOR.ZALTAZO.Mobile.UI.Converters
                 return string.Join(", ", tokens);
             }
 
-            // A null value throws here.
-            return value.ToString();
+            // A null value gives null.
+            return value?.ToString();
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

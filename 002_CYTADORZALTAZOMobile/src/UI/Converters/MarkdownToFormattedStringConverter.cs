@@ -63,8 +63,13 @@ namespace CYTADOR.ZALTAZO.Mobile.UI.Converters
                 else if (markdown[i] == ']' && stack.Count > 0 && stack.Peek() == "[")
                 {
                     stack.Pop();
-                    // Skips "](" on the assumption that "(" follows "]"; the URL runs to the next
-                    // ")" or to the end of the string.
+                    // Without "(" after "]" the brackets and their text stay plain text.
+                    if (i + 1 >= markdown.Length || markdown[i + 1] != '(')
+                    {
+                        currentText = "[" + currentText + "]";
+                        continue;
+                    }
+                    // Skips "](": the URL runs to the next ")" or to the end of the string.
                     i++;
                     int urlStart = ++i;
                     while (i < markdown.Length && markdown[i] != ')')
@@ -115,9 +120,12 @@ namespace CYTADOR.ZALTAZO.Mobile.UI.Converters
         {
             var hyperlinkSpan = new Span { Text = text, TextDecorations = TextDecorations.Underline, TextColor = Colors.Blue };
             var tapGestureRecognizer = new TapGestureRecognizer();
-            // new Uri throws on a relative or malformed URL when the span is tapped, not while
-            // parsing.
-            tapGestureRecognizer.Tapped += (sender, e) => Launcher.OpenAsync(new Uri(url));
+            // A relative or malformed URL opens nothing when the span is tapped.
+            tapGestureRecognizer.Tapped += (sender, e) =>
+            {
+                if (Uri.TryCreate(url, UriKind.Absolute, out var uri))
+                    Launcher.OpenAsync(uri);
+            };
             hyperlinkSpan.GestureRecognizers.Add(tapGestureRecognizer);
             return hyperlinkSpan;
         }

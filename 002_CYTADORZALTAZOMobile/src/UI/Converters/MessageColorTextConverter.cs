@@ -50,7 +50,7 @@ namespace CYTADOR.ZALTAZO.Mobile.UI.Converters
 
             private static string ExtractColorFromStyle(string style)
             {
-                var match = System.Text.RegularExpressions.Regex.Match(style, @"color:\s*(#[0-9A-Fa-f]{6})");
+                var match = System.Text.RegularExpressions.Regex.Match(style, @"(?<!-)color:\s*(#[0-9A-Fa-f]{6})");
                 return match.Success ? match.Groups[1].Value : string.Empty;
             }
 
@@ -69,10 +69,12 @@ namespace CYTADOR.ZALTAZO.Mobile.UI.Converters
                     var referenceTitle = message.ReferenceTitle?.Trim();
                     var poInfoMessage = message.Message?.Trim();
 
-                    // A Span rather than a FormattedString is returned when the title or the
-                    // message is missing.
+                    // The title alone, uncoloured, when the title or the message is missing.
                     if (string.IsNullOrWhiteSpace(referenceTitle) || string.IsNullOrWhiteSpace(poInfoMessage))
-                        return new Span { Text = referenceTitle, FontAttributes = FontAttributes.Bold };
+                    {
+                        formattedString.Spans.Add(new Span { Text = referenceTitle, FontAttributes = FontAttributes.Bold });
+                        return formattedString;
+                    }
 
                     var (colorText, colorCode) = HtmlTextColorExtractor.ExtractColorByText(poInfoMessage, referenceTitle);
                     if (string.IsNullOrEmpty(colorText) || string.IsNullOrEmpty(colorCode))
@@ -81,11 +83,16 @@ namespace CYTADOR.ZALTAZO.Mobile.UI.Converters
                         return formattedString;
                     }
 
+                    // The text before the colored part keeps its place in the title.
+                    var index = referenceTitle.IndexOf(colorText, StringComparison.Ordinal);
+                    if (index > 0)
+                        formattedString.Spans.Add(new Span { Text = referenceTitle.Substring(0, index), FontAttributes = FontAttributes.Bold });
+
                     formattedString.Spans.Add(new Span { Text = colorText, TextColor = Color.FromArgb(colorCode), FontAttributes = FontAttributes.Bold });
 
-                    // Removes every case-sensitive occurrence; if the match differs from the title
-                    // only in case, nothing is removed.
-                    var remainingText = referenceTitle.Replace(colorText, "");
+                    // The text after the colored part; if the match differs from the title only in
+                    // case, the whole title follows.
+                    var remainingText = index < 0 ? referenceTitle : referenceTitle.Substring(index + colorText.Length);
                     if (!string.IsNullOrWhiteSpace(remainingText))
                         formattedString.Spans.Add(new Span { Text = remainingText, FontAttributes = FontAttributes.Bold });
 

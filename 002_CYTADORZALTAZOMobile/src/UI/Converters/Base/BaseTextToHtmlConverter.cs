@@ -27,13 +27,14 @@ namespace CYTADOR.ZALTAZO.Mobile.UI.Converters.Base
                     throw new ArgumentNullException(nameof(html), "HTML string cannot be null or empty.");
                 }
 
-                // Every "<number>pt" in the string is rewritten, in CSS and in visible text alike.
+                // Every "<number>pt" in the string is rewritten, in CSS and in visible text alike,
+                // with a decimal point whatever the device's culture.
                 return PtPattern.Replace(html, match =>
                 {
-                    if (double.TryParse(match.Groups[1].Value, out double pt))
+                    if (double.TryParse(match.Groups[1].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out double pt))
                     {
                         var value = ConvertPtToPx(pt, dpi);
-                        return $"{value}px";
+                        return string.Create(CultureInfo.InvariantCulture, $"{value}px");
                     }
                     return match.Value;
                 });
