@@ -31,11 +31,12 @@ public class CameraBarCodeBehavior : Behavior<CameraBarcodeReaderView>
 
     private void BarcodesDetected(object? sender, BarcodeDetectionEventArgs e)
     {
-        // CanExecute is given the behavior itself, but Execute gets the first detected barcode
-        // value, which is null when no results came.
-        if (Command is not null && Command.CanExecute(this))
+        // CanExecute and Execute get the first detected barcode value, which is null when no
+        // results came.
+        var value = e.Results.FirstOrDefault()?.Value;
+        if (Command is not null && Command.CanExecute(value))
         {
-            Command.Execute(e.Results.FirstOrDefault()?.Value);
+            Command.Execute(value);
         }
     }
 }
