@@ -218,7 +218,7 @@ namespace CYTADOR.ZALTAZO.Mobile.ViewModels
                 _keyboardHelper.HideKeyboard();
                 await _navigationService.NavigateAsync(ApplicationNavigation.DocumentationPage, navigationParameters);
             }
-            _showDocumentationCommandEnabled = true;
+            ShowDocumentationCommandEnabled = true;
         }
 
         private void ItemSelected(FaultCodeViewModel item)

@@ -40,8 +40,8 @@ public partial class AuthPage : ContentPage
 
     private void Entry_TextChanged(object sender, TextChangedEventArgs e)
     {
-        // Handler may be attached to any control; only Entry senders are filtered.
-        if (sender is Entry entry)
+        // Handler may be attached to any control; only Entry senders with text are filtered.
+        if (sender is Entry entry && e.NewTextValue != null)
         {
             // keep only letters and digits of the new text
             string newText = new string(e.NewTextValue.Where(c => char.IsLetterOrDigit(c)).ToArray());

@@ -173,7 +173,7 @@ public partial class SearchPage : ContentPage
         disclaimerLabel.MaxLines = 5;
         disclaimerLabel.HorizontalOptions = LayoutOptions.CenterAndExpand;
         disclaimerLabel.VerticalOptions = LayoutOptions.CenterAndExpand;
-        footerStack.Children.Add(disclaimerLabel);
+        disclaimerBorder.Content = disclaimerLabel;
         rootGrid.Children.Add(footerStack);
 
         Content = rootGrid;

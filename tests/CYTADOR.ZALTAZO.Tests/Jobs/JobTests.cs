@@ -58,9 +58,13 @@ public class JobTests
         await using var session = await AppSession.StartAsync(storage => storage.SetValue(Mobile.Helpers.StorageNamespace.AppSettings, "EndUserLicenseAgreement", true));
         var page = await session.UntilPage<AuthPage>();
         var viewModel = (AuthPageViewModel)page.BindingContext;
+        var form = viewModel.LicenseDeviceParams;
+
+        await session.OnUi(() => form.Code = "lic-42");
+        Assert.Equal("LIC42", form.Code);
+        await session.OnUi(() => form.Code = null);
 
         await session.Tap(viewModel.LicenseDeviceCommand);
-        var form = viewModel.LicenseDeviceParams;
         Assert.All(new[] { form.DeviceNameErrorMessage, form.UserEmailErrorMessage, form.CodeErrorMessage }, Assert.NotNull);
         Assert.Empty(session.Device.Popups);
 

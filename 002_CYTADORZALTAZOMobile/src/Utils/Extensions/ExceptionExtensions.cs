@@ -21,9 +21,13 @@ public static class ExceptionExtensions
 
     private static void GetExceptionMessagesRecursive(int level, Exception exception, StringBuilder sb)
     {
+        if (level > 0)
+        {
+            sb.Append(Environment.NewLine);
+        }
         for (var i = 0; i < level; i++)
         {
-            sb.Append($"{Environment.NewLine}\t");
+            sb.Append('\t');
         }
 
         sb.Append(exception.Message);

@@ -23,9 +23,10 @@ public class LicenseDeviceRequestValidator : AbstractValidator<LicenseDeviceRequ
             .NotEmpty()
             .WithMessage(string.Format(L["LicensePutValue"], "\"License code\""));
 
-        // Email reports an empty value and a bad format with separate messages, so the user sees
-        // which of the two applies.
+        // Email reports an empty value and a bad format with separate messages, and stops at the
+        // first, so the user sees only the one that applies.
         RuleFor(l => l.UserEmail)
+            .Cascade(CascadeMode.Stop)
             .NotEmpty()
             .WithMessage(string.Format(L["LicensePutValue"], "\"Email\""))
             .EmailAddress(FluentValidation.Validators.EmailValidationMode.AspNetCoreCompatible)

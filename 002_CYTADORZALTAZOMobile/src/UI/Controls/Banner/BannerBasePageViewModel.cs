@@ -128,8 +128,7 @@ public abstract class BannerBasePageViewModel : BindableBase, IBanner
     }
 
     /// <summary>
-    /// Safe to call twice: the close is skipped once _instance is null and the flag is only set
-    /// once.
+    /// Safe to call twice: the close is skipped once disposed and the flag is only set once.
     /// </summary>
     public async ValueTask DisposeAsync()
     {
@@ -137,8 +136,11 @@ public abstract class BannerBasePageViewModel : BindableBase, IBanner
         {
             await _semaphore.WaitAsync();
             
-            // Close banner
-		    await _CloseBannerInner();
+            // Close banner, if not disposed
+		    if (!_disposed)
+		    {
+			    await _CloseBannerInner();
+		    }
 			
 		    // Set flag to disposed, if not disposed
 		    if (!_disposed)
