@@ -52,12 +52,14 @@ namespace CYTADOR.ZALTAZO.Mobile.Platforms.Android
                 Microsoft.Maui.Controls.Application.Current.On<Microsoft.Maui.Controls.PlatformConfiguration.Android>(),
                 Microsoft.Maui.Controls.PlatformConfiguration.AndroidSpecific.WindowSoftInputModeAdjust.Resize);
 
-            // Handlers are added on every OnCreate; a recreated activity adds them again.
+            // Handlers are added on every OnCreate and removed in OnDestroy.
             AppDomain.CurrentDomain.UnhandledException += CurrentDomainOnUnhandledException;
             TaskScheduler.UnobservedTaskException += TaskSchedulerOnUnobservedTaskException;
 
             // Must be set before HandleIntent runs, or publishing a link throws.
             _eventAggregator = ServicesProviderUtil.GetService<IEventAggregator>();
+            // A link that starts the app arrives as the launch intent.
+            HandleIntent(Intent);
 
             // Only phones are locked to portrait; tablets keep the full sensor setting.
             if (DeviceInfo.Current.Idiom == DeviceIdiom.Phone)
@@ -69,9 +71,16 @@ namespace CYTADOR.ZALTAZO.Mobile.Platforms.Android
         protected override void OnNewIntent(Intent intent)
         {
             base.OnNewIntent(intent);
-            // Only links arriving at an already running activity are handled; the launch intent is
-            // not passed here.
+            // Links arriving at an already running activity; the launch intent is handled in
+            // OnCreate.
             HandleIntent(intent); 
+        }
+
+        protected override void OnDestroy()
+        {
+            AppDomain.CurrentDomain.UnhandledException -= CurrentDomainOnUnhandledException;
+            TaskScheduler.UnobservedTaskException -= TaskSchedulerOnUnobservedTaskException;
+            base.OnDestroy();
         }
 
         private void HandleIntent(Intent intent)

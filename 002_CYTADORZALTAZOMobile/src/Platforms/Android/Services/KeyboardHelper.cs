@@ -17,9 +17,8 @@ internal class KeyboardHelper : IKeyboardHelper, ISingletonDependency
         var activity = Platform.CurrentActivity;
         if (activity != null)
         {
-            // The whole SoftInputMode value is compared, so a mode combined with other flags falls
-            // through to None.
-            var current = activity.Window.Attributes.SoftInputMode;
+            // Only the adjust bits are compared; state flags combined with them are ignored.
+            var current = activity.Window.Attributes.SoftInputMode & SoftInput.MaskAdjust;
             return current switch
             {
                 SoftInput.AdjustPan => SoftInputMode.Pan,
@@ -38,14 +37,13 @@ internal class KeyboardHelper : IKeyboardHelper, ISingletonDependency
         if (inputMethodManager != null)
         {
             var activity = Platform.CurrentActivity;
-            // Activity is not null-checked here, unlike the other methods.
-            var currentFocus = activity.CurrentFocus;
+            var currentFocus = activity?.CurrentFocus;
             // A null token is passed on when nothing has focus.
             var token = currentFocus?.WindowToken;
             
             inputMethodManager.HideSoftInputFromWindow(token, HideSoftInputFlags.None);
             // Focus is cleared after hiding so a focused field does not reopen the keyboard.
-            activity.Window.DecorView.ClearFocus();
+            activity?.Window.DecorView.ClearFocus();
         }
     }
 
