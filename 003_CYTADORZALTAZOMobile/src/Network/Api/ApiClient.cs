@@ -117,7 +117,7 @@ public class ApiClient : IApiClient, ITransientDependency
         {
         }
 
-        if (apiResponse != null)
+        if (apiResponse?.Error != null)
         {
             ThrowServerErrorException(apiResponse.Error);
         }
@@ -204,6 +204,7 @@ public class ApiClient : IApiClient, ITransientDependency
     private async Task<StreamResult?> RequestStreamAsync(object? content, string urlRequest,
         HttpMethod type, CancellationToken cancellationToken)
     {
+        HttpResponseMessage? response = null;
         try
         {
             using var request = new HttpRequestMessage(type, urlRequest);
@@ -216,9 +217,9 @@ public class ApiClient : IApiClient, ITransientDependency
                 request.Content = contentToSend;
             }
 
-            // Not disposed here, because the body stream handed back must stay open after this
-            // method returns.
-            var response = await _httpClient.SendAsync(request, cancellationToken).ConfigureAwait(false);
+            // Disposed only on failure, because the body stream handed back must stay open after
+            // this method returns.
+            response = await _httpClient.SendAsync(request, cancellationToken).ConfigureAwait(false);
 
             cancellationToken.ThrowIfCancellationRequested();
 
@@ -240,6 +241,7 @@ public class ApiClient : IApiClient, ITransientDependency
         }
         catch (Exception ex)
         {
+            response?.Dispose();
             if (ex is HttpRequestException || ex is WebException)
             {
                 throw new InternetConnectivityException("Check internet connection", ex);
