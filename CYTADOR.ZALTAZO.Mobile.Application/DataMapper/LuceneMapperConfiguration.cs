@@ -2,6 +2,7 @@ using AutoMapper;
 using CYTADOR.ZALTAZO.Mobile.DataMapper;
 using IndexingModule.Searching;
 using CYTADOR.ZALTAZO.Mobile.FaultCodes;
+using CYTADOR.ZALTAZO.Mobile.FaultCodes.DataAccessors.Lucene;
 using CYTADOR.ZALTAZO.DependencyInjection;
 
 namespace CYTADOR.ZALTAZO.Mobile.DataMapper
@@ -21,35 +22,35 @@ namespace CYTADOR.ZALTAZO.Mobile.DataMapper
             expression.CreateMap<FoundDocument, FaultCode>()
             .ForMember(
                 dest => dest.ATA,
-                opt => opt.MapFrom(src => src[CYTADOR.ZALTAZO.Mobile.FaultCodes.DataAccessors.Lucene.LuceneFieldNameParser.GetLuceneFieldNameOrEmptyString("ATA")])
+                opt => opt.MapFrom(src => src[LuceneFieldNameParser.GetLuceneFieldNameOrEmptyString("ATA")])
             )
             .ForMember(
                 dest => dest.Applicability,
-                opt => opt.MapFrom(src => src[CYTADOR.ZALTAZO.Mobile.FaultCodes.DataAccessors.Lucene.LuceneFieldNameParser.GetLuceneFieldNameOrEmptyString("Applicability")])
+                opt => opt.MapFrom(src => src[LuceneFieldNameParser.GetLuceneFieldNameOrEmptyString("Applicability")])
             )
             .ForMember(
                 dest => dest.Message,
-                opt => opt.MapFrom(src => src[CYTADOR.ZALTAZO.Mobile.FaultCodes.DataAccessors.Lucene.LuceneFieldNameParser.GetLuceneFieldNameOrEmptyString("Message")])
+                opt => opt.MapFrom(src => src[LuceneFieldNameParser.GetLuceneFieldNameOrEmptyString("Message")])
             )
             .ForMember(
                 dest => dest.Description,
-                opt => opt.MapFrom(src => src[CYTADOR.ZALTAZO.Mobile.FaultCodes.DataAccessors.Lucene.LuceneFieldNameParser.GetLuceneFieldNameOrEmptyString("Description")])
+                opt => opt.MapFrom(src => src[LuceneFieldNameParser.GetLuceneFieldNameOrEmptyString("Description")])
             )
             .ForMember(
                 dest => dest.Recommendations,
-                opt => opt.MapFrom(src => src[CYTADOR.ZALTAZO.Mobile.FaultCodes.DataAccessors.Lucene.LuceneFieldNameParser.GetLuceneFieldNameOrEmptyString("Recommendations")])
+                opt => opt.MapFrom(src => src[LuceneFieldNameParser.GetLuceneFieldNameOrEmptyString("Recommendations")])
             )
             .ForMember(
                 dest => dest.ReferenceType,
-                opt => opt.MapFrom(src => src[CYTADOR.ZALTAZO.Mobile.FaultCodes.DataAccessors.Lucene.LuceneFieldNameParser.GetLuceneFieldNameOrEmptyString("ReferenceType")])
+                opt => opt.MapFrom(src => src[LuceneFieldNameParser.GetLuceneFieldNameOrEmptyString("ReferenceType")])
             )
             .ForMember(
                 dest => dest.ReferenceSection,
-                opt => opt.MapFrom(src => src[CYTADOR.ZALTAZO.Mobile.FaultCodes.DataAccessors.Lucene.LuceneFieldNameParser.GetLuceneFieldNameOrEmptyString("ReferenceSection")])
+                opt => opt.MapFrom(src => src[LuceneFieldNameParser.GetLuceneFieldNameOrEmptyString("ReferenceSection")])
             )
             .ForMember(
                 dest => dest.ReferenceTitle,
-                opt => opt.MapFrom(src => src[CYTADOR.ZALTAZO.Mobile.FaultCodes.DataAccessors.Lucene.LuceneFieldNameParser.GetLuceneFieldNameOrEmptyString("ReferenceTitle")])
+                opt => opt.MapFrom(src => src[LuceneFieldNameParser.GetLuceneFieldNameOrEmptyString("ReferenceTitle")])
             );
         }
     }

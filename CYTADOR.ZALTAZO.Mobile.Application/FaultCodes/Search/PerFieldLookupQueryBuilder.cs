@@ -22,8 +22,7 @@ namespace CYTADOR.ZALTAZO.Mobile.FaultCodes.Search
         {
             IEnumerable<string> expWords = _searchExpr
                 .Split(" ", System.StringSplitOptions.RemoveEmptyEntries)
-                .Where(w => w.Length > 1)
-                .Select(w => w);
+                .Where(w => w.Length > 1);
 
             return _fields
                 .SelectMany(field => expWords.Select(expWord => new { Field = field, ExpWord = expWord }))
