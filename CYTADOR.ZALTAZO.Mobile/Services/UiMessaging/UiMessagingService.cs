@@ -47,12 +47,12 @@ public class UiMessagingService : IUiMessagingService, ISingletonDependency
     /// <summary>
     /// Showing a banner is attempted up to 3 times before the failure reaches the caller.
     /// </summary>
-    private async Task ShowBanner(IBanner banner) => await TaskExtension.Retry(new Func<Task>(banner.Show), 3);
+    private async Task ShowBanner(IBanner banner) => await TaskExtension.Retry(banner.Show, 3);
 
     /// <summary>
     /// Dialogs get the same 3 attempts; the result is true when the user accepts.
     /// </summary>
-    public async Task<bool> ShowDialog(IDialog dialog) => await TaskExtension.Retry<bool>(new Func<Task<bool>>(dialog.Show), 3);
+    public async Task<bool> ShowDialog(IDialog dialog) => await TaskExtension.Retry(dialog.Show, 3);
 
     /// <summary>
     /// Pops every open popup page, banners included, with animation.

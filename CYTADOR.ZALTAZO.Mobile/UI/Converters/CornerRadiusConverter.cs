@@ -13,9 +13,8 @@ public class CornerRadiusConverter : IValueConverter
     /// </summary>
     public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
     {
-        if (value is double)
+        if (value is double width)
         {
-            double width = (double)value;
             return width / 2;
         }
         // Non-double values pass through unchanged.

@@ -23,7 +23,7 @@ namespace CYTADOR.ZALTAZO.Mobile.UI.Converters
                         return new Thickness(0);
                     }
                     var cornerRadius = height / 2;
-                    return IsThicknessConverter ? new Thickness(cornerRadius) : cornerRadius;
+                    return new Thickness(cornerRadius);
                 }
 
                 return new Thickness(0);

@@ -60,46 +60,41 @@ namespace CYTADOR.ZALTAZO.Mobile.UI.Converters
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            try
+            if (value is FaultCodeViewModel faultCode)
             {
-                var vm = value as FaultCodeViewModel;
-                if (vm is not null && vm is FaultCodeViewModel message)
+                var formattedString = new FormattedString();
+                var referenceTitle = faultCode.ReferenceTitle?.Trim();
+                var messageHtml = faultCode.Message?.Trim();
+
+                // The title alone, uncoloured, when the title or the message is missing.
+                if (string.IsNullOrWhiteSpace(referenceTitle) || string.IsNullOrWhiteSpace(messageHtml))
                 {
-                    var formattedString = new FormattedString();
-                    var referenceTitle = message.ReferenceTitle?.Trim();
-                    var poInfoMessage = message.Message?.Trim();
-
-                    // The title alone, uncoloured, when the title or the message is missing.
-                    if (string.IsNullOrWhiteSpace(referenceTitle) || string.IsNullOrWhiteSpace(poInfoMessage))
-                    {
-                        formattedString.Spans.Add(new Span { Text = referenceTitle, FontAttributes = FontAttributes.Bold });
-                        return formattedString;
-                    }
-
-                    var (colorText, colorCode) = HtmlTextColorExtractor.ExtractColorByText(poInfoMessage, referenceTitle);
-                    if (string.IsNullOrEmpty(colorText) || string.IsNullOrEmpty(colorCode))
-                    {
-                        formattedString.Spans.Add(new Span { Text = referenceTitle, FontAttributes = FontAttributes.Bold });
-                        return formattedString;
-                    }
-
-                    // The text before the colored part keeps its place in the title.
-                    var index = referenceTitle.IndexOf(colorText, StringComparison.Ordinal);
-                    if (index > 0)
-                        formattedString.Spans.Add(new Span { Text = referenceTitle.Substring(0, index), FontAttributes = FontAttributes.Bold });
-
-                    formattedString.Spans.Add(new Span { Text = colorText, TextColor = Color.FromArgb(colorCode), FontAttributes = FontAttributes.Bold });
-
-                    // The text after the colored part; if the match differs from the title only in
-                    // case, the whole title follows.
-                    var remainingText = index < 0 ? referenceTitle : referenceTitle.Substring(index + colorText.Length);
-                    if (!string.IsNullOrWhiteSpace(remainingText))
-                        formattedString.Spans.Add(new Span { Text = remainingText, FontAttributes = FontAttributes.Bold });
-
+                    formattedString.Spans.Add(new Span { Text = referenceTitle, FontAttributes = FontAttributes.Bold });
                     return formattedString;
                 }
+
+                var (colorText, colorCode) = HtmlTextColorExtractor.ExtractColorByText(messageHtml, referenceTitle);
+                if (string.IsNullOrEmpty(colorText) || string.IsNullOrEmpty(colorCode))
+                {
+                    formattedString.Spans.Add(new Span { Text = referenceTitle, FontAttributes = FontAttributes.Bold });
+                    return formattedString;
+                }
+
+                // The text before the colored part keeps its place in the title.
+                var index = referenceTitle.IndexOf(colorText, StringComparison.Ordinal);
+                if (index > 0)
+                    formattedString.Spans.Add(new Span { Text = referenceTitle.Substring(0, index), FontAttributes = FontAttributes.Bold });
+
+                formattedString.Spans.Add(new Span { Text = colorText, TextColor = Color.FromArgb(colorCode), FontAttributes = FontAttributes.Bold });
+
+                // The text after the colored part; if the match differs from the title only in
+                // case, the whole title follows.
+                var remainingText = index < 0 ? referenceTitle : referenceTitle.Substring(index + colorText.Length);
+                if (!string.IsNullOrWhiteSpace(remainingText))
+                    formattedString.Spans.Add(new Span { Text = remainingText, FontAttributes = FontAttributes.Bold });
+
+                return formattedString;
             }
-            catch { throw; }
 
             return value;
         }

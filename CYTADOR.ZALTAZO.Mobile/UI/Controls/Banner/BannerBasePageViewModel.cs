@@ -66,7 +66,7 @@ public abstract class BannerBasePageViewModel : BindableBase, IBanner
     /// Pops every popup on the stack, not only this banner, then drops the reference so a second
     /// close does nothing.
     /// </summary>
-    private async Task _CloseBannerInner()
+    private async Task CloseBannerInner()
     {
         if (_disposed)
 		{
@@ -86,7 +86,7 @@ public abstract class BannerBasePageViewModel : BindableBase, IBanner
     /// The navigation instance is captured before the subclass runs, since ShowSpecificBanner
     /// pushes through _instance.
     /// </summary>
-    private async Task _ShowBannerInner()
+    private async Task ShowBannerInner()
     {
         _instance = MopupService.Instance;
         await ShowSpecificBanner();
@@ -96,7 +96,7 @@ public abstract class BannerBasePageViewModel : BindableBase, IBanner
 
 	public async Task CloseBanner()
     {
-		await _CloseBannerInner();	
+		await CloseBannerInner();	
     }
     
     /// <summary>
@@ -113,13 +113,9 @@ public abstract class BannerBasePageViewModel : BindableBase, IBanner
 			    throw new ObjectDisposedException(GetType().FullName);
 		    }
             
-		    await _CloseBannerInner();
+		    await CloseBannerInner();
             
-            await _ShowBannerInner();
-        }
-        catch
-        {
-            throw;
+            await ShowBannerInner();
         }
         finally
         {
@@ -139,7 +135,7 @@ public abstract class BannerBasePageViewModel : BindableBase, IBanner
             // Close banner, if not disposed
 		    if (!_disposed)
 		    {
-			    await _CloseBannerInner();
+			    await CloseBannerInner();
 		    }
 			
 		    // Set flag to disposed, if not disposed
@@ -147,10 +143,6 @@ public abstract class BannerBasePageViewModel : BindableBase, IBanner
 		    {
 			    _disposed = true;
 		    }
-        }
-        catch
-        {
-            throw;
         }
         finally
         {

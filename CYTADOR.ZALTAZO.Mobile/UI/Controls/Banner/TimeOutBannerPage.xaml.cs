@@ -25,23 +25,16 @@ public partial class TimeOutBannerPage : PopupPage
         // whichever closes the banner.
         MainThread.BeginInvokeOnMainThread(() =>
         {
-            try
+            if (OnBackgroundClicked())
             {
-                if (OnBackgroundClicked())
+                if (BindingContext is TimeOutBannerPageViewModel bannerBasePageViewModel)
                 {
-                    if (BindingContext is TimeOutBannerPageViewModel bannerBasePageViewModel)
-                    {
-                        bannerBasePageViewModel.CtsWaitTimout.Cancel();
-                    }
-                    else
-                    {
-                        throw new ArgumentException(nameof(bannerBasePageViewModel));
-                    }
+                    bannerBasePageViewModel.CtsWaitTimout.Cancel();
                 }
-            }
-            catch
-            {
-                throw;
+                else
+                {
+                    throw new ArgumentException(nameof(bannerBasePageViewModel));
+                }
             }
         });
     }
