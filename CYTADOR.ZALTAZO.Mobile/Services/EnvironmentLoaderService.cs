@@ -6,9 +6,9 @@ public class EnvironmentLoaderService
 {
     readonly ILogger<EnvironmentLoaderService> _logger;
 
-    public EnvironmentLoaderService(ILogger<EnvironmentLoaderService> _logger)
+    public EnvironmentLoaderService(ILogger<EnvironmentLoaderService> logger)
     {
-        this._logger = _logger;
+        _logger = logger;
     }
 
     public void LoadEnvironmentVariables(string path = null, string file = null)
@@ -16,10 +16,10 @@ public class EnvironmentLoaderService
         try 
         {
             // Defaults to ".env" in the app base directory; a missing file is skipped silently.
-            var _file = Path.Combine(path ?? AppDomain.CurrentDomain.BaseDirectory, file ?? ".env");
-            if (File.Exists(_file))
+            var filePath = Path.Combine(path ?? AppDomain.CurrentDomain.BaseDirectory, file ?? ".env");
+            if (File.Exists(filePath))
             {
-                DotNetEnv.Env.Load(_file);
+                DotNetEnv.Env.Load(filePath);
             }
         }
         catch(Exception e)

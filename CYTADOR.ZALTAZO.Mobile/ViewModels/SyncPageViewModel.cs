@@ -236,11 +236,11 @@ namespace CYTADOR.ZALTAZO.Mobile.ViewModels
                 {
 
 
-                    var syncDate = await _synchronizationService.GetServerDataVersion();
-                    loadingBanner.Message = string.Format(L["Loading"], syncDate);
+                    var dataVersion = await _synchronizationService.GetServerDataVersion();
+                    loadingBanner.Message = string.Format(L["Loading"], dataVersion);
 
                     // Download the file
-                    await _synchronizationService.DownloadFaultCodesData(_applicationInfoService.FaultCodesData, syncDate);
+                    await _synchronizationService.DownloadFaultCodesData(_applicationInfoService.FaultCodesData, dataVersion);
              
                 }
             }

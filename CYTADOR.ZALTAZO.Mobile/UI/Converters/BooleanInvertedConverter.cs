@@ -5,8 +5,8 @@ namespace CYTADOR.ZALTAZO.Mobile.UI.Converters;
 
 /// <summary>
 /// If used simply in a single binding, you can do {Binding IsDone, Converter={StaticResource InvertedBoolean}}.
-/// Or, you can also use the Source property, which lets you grab an element by name my mewing x:Name="MySwitch". 
-/// which makes things like this even easier, as you don't need to go through the BindingContext: {Binding Source={x:Reference MySwitchSonce}, Path=IsToggled, Converter={StaticResource InvertedBooleanConverter}}
+/// Or, you can also use the Source property, which lets you grab an element by name using x:Name="MySwitch". 
+/// which makes things like this even easier, as you don't need to go through the BindingContext: {Binding Source={x:Reference MySwitch}, Path=IsToggled, Converter={StaticResource InvertedBooleanConverter}}
 /// </summary>
 public class BooleanInvertedConverter : IValueConverter
 {

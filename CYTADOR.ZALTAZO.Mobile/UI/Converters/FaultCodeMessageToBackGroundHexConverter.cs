@@ -21,19 +21,19 @@ public class FaultCodeMessageToBackGroundHexConverter : IValueConverter
             return Microsoft.Maui.Graphics.Color.FromArgb(backgroundHex);
         }
 
-        string? img = value as string;
-        if (img is not null)
+        string? html = value as string;
+        if (html is not null)
         {
             // Remove unwanted leading characters (e.g. ";' target=")
-            img = Regex.Replace(img, @"^;'>\b", "");
+            html = Regex.Replace(html, @"^;'>\b", "");
 
             // Replace HTML entity for non-breaking space (if any)
-            img = img.Replace("&nbsp;", "");
+            html = html.Replace("&nbsp;", "");
             // These entities are not defined in XML and would make the parse fail.
-            img = img.Replace("&ndash;", "");
+            html = html.Replace("&ndash;", "");
 
             // Wrap the content in a root element to ensure valid XML/XHTML structure
-            string xhtml = "<root>" + img + "</root>";
+            string xhtml = "<root>" + html + "</root>";
 
             // Parse the wrapped string with XDocument; HTML that is not valid XML keeps the default
             XDocument doc;

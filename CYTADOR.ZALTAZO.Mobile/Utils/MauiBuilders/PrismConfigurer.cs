@@ -1,4 +1,5 @@
 using CYTADOR.ZALTAZO.Mobile.MDM;
+using CYTADOR.ZALTAZO.Mobile.Models.Prism;
 using CYTADOR.ZALTAZO.Mobile.ViewModels;
 using CYTADOR.ZALTAZO.Mobile.Views;
 using DryIoc;
@@ -43,7 +44,7 @@ public static class PrismConfigurer
                     // built.
                     OnInitialzied?.Invoke(containerProvider.GetContainer());
 
-                    await containerProvider.Resolve<Prism.Navigation.INavigationService>().NavigateAsync("StartPage");
+                    await containerProvider.Resolve<Prism.Navigation.INavigationService>().NavigateAsync(ApplicationNavigation.StartPage);
                    
                 });
         });
