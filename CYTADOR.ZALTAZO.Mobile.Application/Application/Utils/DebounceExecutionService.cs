@@ -15,13 +15,13 @@ public class DebounceExecutionService : ITransientDependency
     /// timeout completes normally. Every earlier caller gets a DebounceExecutionException and
     /// should treat it as "superseded", not as a failure.
     /// </summary>
-    public async Task DebounceAsync(int timout = DEBOUNCE_TIME)
+    public async Task DebounceAsync(int timeout = DEBOUNCE_TIME)
     {
         try
         {
             _cts?.Cancel();
             _cts = new CancellationTokenSource();
-            await Task.Delay(timout, _cts.Token);
+            await Task.Delay(timeout, _cts.Token);
         }
         catch (OperationCanceledException)
         {

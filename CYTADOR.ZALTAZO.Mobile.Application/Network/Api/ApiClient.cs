@@ -41,13 +41,13 @@ public class ApiClient : IApiClient, ITransientDependency
     /// <summary>
     /// Downloads fault code data from the server asynchronously.
     /// </summary>
-    /// <param name="inptut">The parameters holding the version of the fault code data to download.</param>
+    /// <param name="input">The parameters holding the version of the fault code data to download.</param>
     /// <param name="cancellationToken">The cancellation token for the async operation.</param>
-    public async Task<Stream?> GetFaultCodesDataAsync(GetFaultCodesDataRequestParams inptut, CancellationToken cancellationToken = default)
+    public async Task<Stream?> GetFaultCodesDataAsync(GetFaultCodesDataRequestParams input, CancellationToken cancellationToken = default)
     {
         // Null when the request yields no result; the caller is then responsible for disposing the
         // returned stream.
-        return (await RequestStreamAsync(null, $"/api/QueueManagement/GetLatestData?version={inptut.Version}", HttpMethod.Get, cancellationToken).ConfigureAwait(false))?.Stream;
+        return (await RequestStreamAsync(null, $"/api/QueueManagement/GetLatestData?version={input.Version}", HttpMethod.Get, cancellationToken).ConfigureAwait(false))?.Stream;
     }
 
     public async Task<string> GetFaultCodesDataVersionAsync(CancellationToken cancellationToken = default)
@@ -88,7 +88,7 @@ public class ApiClient : IApiClient, ITransientDependency
         return AuthModel;
     }
 
-    private static void ThrowServerErrorException(ApiReponseError? apiError)
+    private static void ThrowServerErrorException(ApiResponseError? apiError)
     {
         Exception? innerException = null;
         // The error code is attached only when a message is present.

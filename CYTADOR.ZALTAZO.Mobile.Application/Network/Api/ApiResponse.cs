@@ -22,13 +22,13 @@ public class ApiResponse<T>
     public T? Result { get; private set; }
 
     [JsonProperty("Error")]
-    public ApiReponseError? Error { get; private set; }
+    public ApiResponseError? Error { get; private set; }
 }
 
 /// <summary>
 /// Error details sent by the server inside the envelope.
 /// </summary>
-public class ApiReponseError
+public class ApiResponseError
 {
     [JsonProperty("ErrorCode")]
     public int? ErrorCode { get; set; }

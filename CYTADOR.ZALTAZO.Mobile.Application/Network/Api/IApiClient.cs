@@ -9,11 +9,11 @@ namespace CYTADOR.ZALTAZO.Mobile.Network.Api
         /// Authenticates against the fault code data API and returns the auth model for later
         /// calls.
         /// </summary>
-        Task<ApiAuthModel> LoginAsync(LoginRequestParams inptut, System.Threading.CancellationToken cancellationToken = default);
+        Task<ApiAuthModel> LoginAsync(LoginRequestParams input, System.Threading.CancellationToken cancellationToken = default);
         /// <summary>
         /// Returns the raw data stream. The caller owns it and must dispose it after reading.
         /// </summary>
-        Task<Stream> GetFaultCodesDataAsync(GetFaultCodesDataRequestParams inptut, System.Threading.CancellationToken cancellationToken = default);
+        Task<Stream> GetFaultCodesDataAsync(GetFaultCodesDataRequestParams input, System.Threading.CancellationToken cancellationToken = default);
         Task<string> GetFaultCodesDataVersionAsync(System.Threading.CancellationToken cancellationToken = default);
     }
 

@@ -16,7 +16,7 @@ public static class PrismConfigurer
     /// Registers services and pages with Prism, then runs the callback with the built container
     /// before the first navigation.
     /// </summary>
-    public static MauiAppBuilder ConfigurePrism(this MauiAppBuilder builder, Action<IContainer> OnInitialzied)
+    public static MauiAppBuilder ConfigurePrism(this MauiAppBuilder builder, Action<IContainer> onInitialized)
     {
         builder.UsePrism(prism =>
         {
@@ -42,7 +42,7 @@ public static class PrismConfigurer
                 {
                     // Runs before navigation, so values it sets up are in place when StartPage is
                     // built.
-                    OnInitialzied?.Invoke(containerProvider.GetContainer());
+                    onInitialized?.Invoke(containerProvider.GetContainer());
 
                     await containerProvider.Resolve<Prism.Navigation.INavigationService>().NavigateAsync(ApplicationNavigation.StartPage);
                    

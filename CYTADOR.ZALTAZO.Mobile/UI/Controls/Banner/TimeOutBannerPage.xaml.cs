@@ -29,7 +29,7 @@ public partial class TimeOutBannerPage : PopupPage
             {
                 if (BindingContext is TimeOutBannerPageViewModel bannerBasePageViewModel)
                 {
-                    bannerBasePageViewModel.CtsWaitTimout.Cancel();
+                    bannerBasePageViewModel.CtsWaitTimeout.Cancel();
                 }
                 else
                 {

@@ -4,7 +4,7 @@ using CYTADOR.ZALTAZO.Mobile.UI.Controls.Popupable.Banner;
 namespace CYTADOR.ZALTAZO.Mobile.UI.Controls.Banner;
 
 /// <summary>
-/// Banner that closes itself after TimeOut, or when CtsWaitTimout is cancelled; a zero TimeOut
+/// Banner that closes itself after TimeOut, or when CtsWaitTimeout is cancelled; a zero TimeOut
 /// waits for cancellation only.
 /// </summary>
 public class TimeOutBannerPageViewModel : BannerBasePageViewModel
@@ -16,13 +16,13 @@ public class TimeOutBannerPageViewModel : BannerBasePageViewModel
     {
         _timeout = options.TimeOut;
         _tcs = new TaskCompletionSource();
-        CtsWaitTimout = new CancellationTokenSource();
+        CtsWaitTimeout = new CancellationTokenSource();
         // Cancelling the token completes _tcs, which releases the zero-timeout wait in
         // ShowSpecificBanner.
-        CtsWaitTimout.Token.Register(_tcs.SetResult);
+        CtsWaitTimeout.Token.Register(_tcs.SetResult);
     }
     
-    public CancellationTokenSource CtsWaitTimout { get; }
+    public CancellationTokenSource CtsWaitTimeout { get; }
 
     private readonly TaskCompletionSource _tcs;
 
@@ -39,7 +39,7 @@ public class TimeOutBannerPageViewModel : BannerBasePageViewModel
            
         try
         {
-            await Task.Delay(_timeout, CtsWaitTimout.Token);
+            await Task.Delay(_timeout, CtsWaitTimeout.Token);
         }
         catch (TaskCanceledException)
         {
